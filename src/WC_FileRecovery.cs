@@ -126,7 +126,7 @@ namespace WC_FileRecovery
             try
             {
                 // show the build number
-                if (GetEnvironmentVariable("WC_FileRecovery_ShowBuild").ToLower() == "true")
+                if (GetEnvironmentVariable("WC_FileRecovery_ShowBuild")?.ToLower() == "true")
                 {
                     this.Text = "WC_FileRecovery " + Assembly.GetEntryAssembly().GetName().Version.Major.ToString()
                         + "." + Assembly.GetEntryAssembly().GetName().Version.Minor.ToString("d2")

@@ -1,0 +1,185 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace WC_FileRecovery.Tests
+{
+    /// <summary>One test per job a user starts, through the form's own menus.</summary>
+    public class JobTests
+    {
+        [Fact]
+        public void Start_ShowsTheAgreementFirst_NoClosesTheProgram_YesLeavesTheTitledWindow()
+        {
+            Ui.Run(form =>
+            {
+                Assert.StartsWith("WC_FileRecovery User Agreement: ", Assert.Single(Ui.Boxes));
+                Assert.True(form.Visible);
+                Assert.Equal("WC_FileRecovery 2.02", form.Text);
+                Assert.Equal(new[] { "Cache Name", "File Type", "Alternate Name", "Preferred Name", "Date Modified", "Version" },
+                    form.Get<ListView>("listView1").Columns.Cast<ColumnHeader>().Select(c => c.Text));
+            });
+            Assert.Equal(0, Ui.MainExitCode);
+            Assert.StartsWith("WC_FileRecovery User Agreement: ", Assert.Single(Ui.StartBoxes));
+        }
+
+        [Fact]
+        public void RecoverSelected_IsEnabledBySelection_AndRenamesOnlyTheSelectedRows()
+        {
+            using (Cache cache = new Cache())
+            {
+                string[] files = { cache.Add("lid_1.wfcont", "PART", null, "one"), cache.Add("lid_2.wfcont", "PART", null, "two") };
+                Ui.Run(form =>
+                {
+                    ListView list = form.Open(files);
+                    Assert.False(form.Menu("recoverSelectedFilesToolStripMenuItem").Enabled);
+                    list.Items.Cast<ListViewItem>().Single(r => r.Text == "lid_2.wfcont").Selected = true;
+                    Assert.True(form.Menu("recoverSelectedFilesToolStripMenuItem").Enabled);
+
+                    ContextMenuStrip menu = list.ContextMenuStrip;
+                    menu.Show(list, new Point(5, 5));
+                    Assert.Equal("Recover Selected File", menu.Items[0].Text);
+                    menu.Close();
+                    menu.Items[0].PerformClick();
+                    Assert.Equal(new[] { "lid_1.wfcont" }, list.Column(0));
+                });
+                Assert.Equal(new[] { "lid_1.wfcont", "two.prt.1" }, cache.Files("*.*").Where(f => !f.EndsWith(".log")));
+            }
+        }
+
+        [Fact]
+        public void ColumnHeaderClick_SortsAscendingThenDescending_WithTheArrowImage()
+        {
+            using (Cache cache = new Cache())
+            {
+                string[] files =
+                {
+                    cache.Add("lid_1.wfcont", "PART", null, "b", null, new DateTime(2020, 1, 1, 13, 0, 0)),
+                    cache.Add("lid_2.wfcont", "PART", null, "a", null, new DateTime(2019, 12, 31, 9, 0, 0)),
+                    cache.Add("lid_3.wfcont", "PART", null, "C", null, new DateTime(2020, 1, 1, 9, 0, 0)),
+                };
+                Ui.Run(form =>
+                {
+                    ListView list = form.Open(files);
+                    form.ClickMenu("recoverAllIterationsToolStripMenuItem");
+                    ClickHeader(list, 4);
+                    Assert.Equal(new[] { "lid_2.wfcont", "lid_3.wfcont", "lid_1.wfcont" }, list.Column(0));
+                    Assert.Equal("SortAscending.bmp", list.Columns[4].ImageKey);
+                    ClickHeader(list, 4);
+                    Assert.Equal(new[] { "lid_1.wfcont", "lid_3.wfcont", "lid_2.wfcont" }, list.Column(0));
+                    Assert.Equal("SortDescending.bmp", list.Columns[4].ImageKey);
+                    ClickHeader(list, 3);
+                    Assert.Equal(new[] { "a", "b", "C" }, list.Column(3));
+                    Assert.Equal("", list.Columns[4].ImageKey);
+                });
+            }
+        }
+
+        [Fact]
+        public void Find_SelectsMatchingRowsInAnyColumn_AndCountsThem()
+        {
+            using (Cache cache = new Cache())
+            {
+                string[] files = { cache.Add("lid_1.wfcont", "PART", "BRACKET"), cache.Add("lid_2.wfcont", "ASSEMBLY", null, "top_bracket"), cache.Add("lid_3.wfcont", "PART", null, "plate") };
+                Ui.Run(form =>
+                {
+                    ListView list = form.Open(files);
+                    form.Get<TextBox>("textSearchBox").Text = "Bracket";
+                    form.Get<Button>("buttonFind").PerformClick();
+                    Assert.Equal(new[] { "lid_1.wfcont", "lid_2.wfcont" }, list.SelectedItems.Cast<ListViewItem>().Select(r => r.Text).OrderBy(n => n));
+                    Assert.Equal("2 items found.", form.Get<Label>("labelFound").Text);
+                });
+            }
+        }
+
+        [Fact]
+        public void ExportResultsTable_WritesTheHeaderAndOneTabEndedLinePerRow()
+        {
+            using (Cache cache = new Cache())
+            {
+                string[] files = { cache.Add("lid_1.wfcont", "PART", "BRACKET", "bracket", "A.3+"), cache.Add("sid_2.wfcont", null) };
+                Ui.Run(form =>
+                {
+                    form.Open(files);
+                    form.ClickMenu("exportResultsToolStripMenuItem");
+                });
+                string export = Assert.Single(cache.Files("WC_FileResults_*.log"));
+                Assert.Equal("File saved.: Current results written to:\n" + cache.Folder + "\\" + export, Ui.Boxes.Last());
+                string[] lines = cache.Read(export).Split('\n');
+                Assert.Equal("WC_FileRecovery 2.02 query results for files in:\t" + cache.Folder, lines[0].TrimEnd('\r'));
+                Assert.Equal(new[]
+                {
+                    "Cache Name\tFile Type\tAlternate Name\tPreferred Name\tDate Modified\tVersion",
+                    "sid_2.wfcont\t\t\t\t01/01/2020 10:00:00 AM\t\t",
+                    "lid_1.wfcont\tPART\tBRACKET\tbracket\t01/01/2020 10:00:00 AM\t    A.3+\t",
+                    "",
+                }, lines.Skip(4).Select(l => l.TrimEnd('\r')));
+            }
+        }
+
+        [Fact]
+        public void ShowBuild_PutsTheBuildNumberInTheTitle()
+        {
+            using (new Variable("WC_FileRecovery_ShowBuild", "true"))
+                Ui.Run(form => Assert.Equal("WC_FileRecovery 2.02.00", form.Text));
+        }
+
+        [Fact]
+        public void About_ShowsTheAboutText()
+        {
+            Ui.Run(form =>
+            {
+                form.ClickMenu("aboutToolStripMenuItem");
+                Assert.Equal("WC_FileRecovery: " + form.aboutString, Ui.Boxes.Last());
+                Assert.StartsWith("WC_FileRecovery is a program developed by", form.aboutString);
+            });
+        }
+
+        [Fact]
+        public void UserGuide_ShipsBesideTheProgram_AndIsOpenedFromThere()
+        {
+            string built = Path.GetDirectoryName(typeof(WC_FileRecovery).Assembly.Location);
+            Assert.StartsWith("%PDF-", File.ReadAllText(Path.Combine(built, "WC_FileRecovery 2 User Guide.pdf")));
+            Ui.Run(form => form.ClickMenu("userGuideToolStripMenuItem"));
+            // The host cannot open documents here, so the error box names the guide it tried,
+            // beside the running executable (the test runner here).
+            Assert.Contains(Path.GetDirectoryName(Application.ExecutablePath) + "\\WC_FileRecovery 2 User Guide.pdf", Ui.Boxes.Last());
+        }
+
+        [Fact]
+        public void Exit_ClosesTheProgram()
+        {
+            Ui.Run(form =>
+            {
+                form.ClickMenu("exitToolStripMenuItem");
+                Assert.True(form.IsDisposed || !form.Visible);
+            });
+        }
+
+        internal static void ClickHeader(ListView list, int column)
+        {
+            typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { new ColumnClickEventArgs(column) });
+        }
+    }
+
+    /// <summary>Sets an environment variable for one test.</summary>
+    sealed class Variable : IDisposable
+    {
+        readonly string name;
+
+        public Variable(string name, string value)
+        {
+            this.name = name;
+            Environment.SetEnvironmentVariable(name, value);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable(name, null);
+        }
+    }
+}
