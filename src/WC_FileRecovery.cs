@@ -240,6 +240,8 @@ namespace WC_FileRecovery
                 FileInfo newPath = new FileInfo(openFileDialog.FileName);
                 // The folder of the first selected file is stored, so the next Open starts there.
                 rk.SetValue("LastPath", newPath.DirectoryName);
+                // The recoverN probe looks in the working directory, which Mono's dialog does not move.
+                Directory.SetCurrentDirectory(newPath.DirectoryName);
 
                 // Reset the column sort indicators
                 for (int i = 0; i < listView1.Columns.Count; i++)
@@ -514,7 +516,7 @@ namespace WC_FileRecovery
             exportResultsToolStripMenuItem.Enabled = false;
             this.Cursor = Cursors.WaitCursor;
 
-            foreach (ListViewItem item in listView1.Items)
+            foreach (ListViewItem item in listView1.Items.Cast<ListViewItem>().ToList())
                 item.Remove();
             this.listView1.BeginUpdate();
 
@@ -650,7 +652,7 @@ namespace WC_FileRecovery
             }
             else
             {
-                foreach (ListViewItem row in listView1.Items)
+                foreach (ListViewItem row in listView1.Items.Cast<ListViewItem>().ToList())
                 {
                     renameFiles(row);
                 }

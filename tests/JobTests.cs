@@ -28,6 +28,54 @@ namespace WC_FileRecovery.Tests
         }
 
         [Fact]
+        public void Open_ListsOneRowPerFile_RemembersTheFolder_AndASecondOpenReplacesTheRows()
+        {
+            using (Cache cache = new Cache())
+            {
+                string[] five = Enumerable.Range(1, 5).Select(i => cache.Add("lid_" + i + ".wfcont", "PART", "BRACKET-0" + i, "bracket_0" + i, "A.3+")).ToArray();
+                string sid = cache.Add("sid_9.wfcont", "DRAWING", "SHEET", "sheet", "B.1+");
+                Ui.Run(form =>
+                {
+                    ListView list = form.Open(five);
+                    Assert.Equal(5, list.Items.Count);
+                    Assert.Equal(new[] { "lid_1.wfcont", "PART", "BRACKET-01", "bracket_01", "01/01/2020 10:00:00 AM", "    A.3+" },
+                        list.Items[0].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text));
+                    Assert.Matches(@"^Done reading 5 files from: " + cache.Folder + @" \(\d\d:\d\d:\d\d\)$", form.Get<Label>("labelPath").Text);
+                    Assert.Equal(cache.Folder, Registry.CurrentUser.OpenSubKey(@"Software\WC_FileRecovery").GetValue("LastPath"));
+
+                    list = form.Open(five[4], sid);
+                    Assert.Equal(new[] { "lid_5.wfcont", "sid_9.wfcont" }, list.Column(0).OrderBy(n => n));
+                });
+            }
+        }
+
+        [Fact]
+        public void RecoverAll_RenamesEveryNamedOrTypedRow_LogsTheRest_AndEmptiesTheList()
+        {
+            using (Cache cache = new Cache())
+            {
+                string[] files =
+                {
+                    cache.Add("lid_1.wfcont", "PART", "BRACKET", "bracket"),
+                    cache.Add("lid_2.wfcont", "ASSEMBLY", "TOP"),
+                    cache.Add("lid_3.wfcont", "DRAWING", null, "sheet"),
+                    cache.Add("lid_4.wfcont", "PART"),
+                    cache.Add("lid_5.wfcont", null),
+                };
+                Ui.Run(form =>
+                {
+                    ListView list = form.Open(files);
+                    form.ClickMenu("recoverAllFilesToolStripMenuItem");
+                    Assert.StartsWith("Recover Files?: Are you sure you want to recover ALL files", Ui.Boxes[1]);
+                    Assert.Equal(new[] { "lid_5.wfcont" }, list.Column(0));
+                });
+                Assert.Equal(new[] { "bracket.prt.1", "lid_5.wfcont", "recover1.prt", "sheet.drw.1", "top.asm.1" }, cache.Files("*.*").Where(f => !f.EndsWith(".log")));
+                string log = cache.Read(Assert.Single(cache.Files("WC_FileRecovery_*.log")));
+                Assert.Contains("lid_5.wfcont\t\t\t\t\tUNABLE TO RECOVER THIS FILE", log);
+            }
+        }
+
+        [Fact]
         public void RecoverSelected_IsEnabledBySelection_AndRenamesOnlyTheSelectedRows()
         {
             using (Cache cache = new Cache())
@@ -48,6 +96,28 @@ namespace WC_FileRecovery.Tests
                     Assert.Equal(new[] { "lid_1.wfcont" }, list.Column(0));
                 });
                 Assert.Equal(new[] { "lid_1.wfcont", "two.prt.1" }, cache.Files("*.*").Where(f => !f.EndsWith(".log")));
+            }
+        }
+
+        [Fact]
+        public void RecoverAllIterations_NumbersCopiesOfANameFromTheOldest_AndLocksSorting()
+        {
+            using (Cache cache = new Cache())
+            {
+                string newest = cache.Add("lid_1.wfcont", "PART", null, "bracket", null, new DateTime(2020, 1, 1, 13, 0, 0));
+                string middle = cache.Add("lid_2.wfcont", "PART", null, "bracket", null, new DateTime(2020, 1, 1, 9, 0, 0));
+                string oldest = cache.Add("lid_3.wfcont", "PART", null, "bracket", null, new DateTime(2019, 12, 31, 10, 0, 0));
+                string[] contents = new[] { oldest, middle, newest }.Select(File.ReadAllText).ToArray();
+                Ui.Run(form =>
+                {
+                    ListView list = form.Open(newest, middle, oldest);
+                    Assert.True(form.Menu("recoverAllIterationsToolStripMenuItem").Checked);
+                    Assert.Equal(new[] { "lid_3.wfcont", "lid_2.wfcont", "lid_1.wfcont" }, list.Column(0));
+                    ClickHeader(list, 0);
+                    Assert.StartsWith(": Sorting is disabled while Recover All Iterations option is checked.", Ui.Boxes.Last());
+                    form.ClickMenu("recoverAllFilesToolStripMenuItem");
+                });
+                Assert.Equal(contents, new[] { "bracket.prt.1", "bracket.prt.2", "bracket.prt.3" }.Select(cache.Read));
             }
         }
 
@@ -118,6 +188,28 @@ namespace WC_FileRecovery.Tests
                     "lid_1.wfcont\tPART\tBRACKET\tbracket\t01/01/2020 10:00:00 AM\t    A.3+\t",
                     "",
                 }, lines.Skip(4).Select(l => l.TrimEnd('\r')));
+            }
+        }
+
+        [Fact]
+        public void RestoreRecoveredFiles_MovesEachLoggedFileBackToItsCacheName()
+        {
+            using (Cache cache = new Cache())
+            using (new Variable("WC_FileRecovery_Restore", "true"))
+            {
+                string[] files = { cache.Add("lid_1.wfcont", "PART", null, "one"), cache.Add("lid_2.wfcont", "DRAWING", "TWO") };
+                string[] contents = files.Select(File.ReadAllText).ToArray();
+                Ui.Run(form =>
+                {
+                    form.Open(files);
+                    form.ClickMenu("recoverAllFilesToolStripMenuItem");
+                    Ui.FileToPick = Path.Combine(cache.Folder, cache.Files("WC_FileRecovery_*.log").Single());
+                    Assert.True(form.Menu("restoreRecoveredFilesToolStripMenuItem").Available);
+                    form.ClickMenu("restoreRecoveredFilesToolStripMenuItem");
+                });
+                Assert.Equal("Restore status: 2 files successfully restored.\n0 file restores failed.", Ui.Boxes.Last());
+                Assert.Equal(contents, files.Select(File.ReadAllText));
+                Assert.Single(cache.Files("WC_FileRestore_*.log"));
             }
         }
 

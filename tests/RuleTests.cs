@@ -69,6 +69,51 @@ namespace WC_FileRecovery.Tests
         }
 
         [Fact]
+        public void Renaming_AddsTheTypesExtension_AndTheNextFreeSuffix_PreferringTheBodyName()
+        {
+            using (Cache cache = new Cache())
+            {
+                File.WriteAllText(Path.Combine(cache.Folder, "bracket.prt.1"), "earlier");
+                string[] files =
+                {
+                    cache.Add("lid_1.wfcont", "PART/SKEL_MODEL", "HEADER", "bracket"),
+                    cache.Add("lid_2.wfcont", "ASSEMBLY/HARNESS_MFG", "HARNESS"),
+                    cache.Add("lid_3.wfcont", "USER_SYMBOL", null, "arrow"),
+                    cache.Add("lid_4.wfcont", "ASSEMBLY/INTRCH", "SWAP"),
+                };
+                Ui.Run(form =>
+                {
+                    form.Open(files);
+                    form.ClickMenu("recoverAllFilesToolStripMenuItem");
+                });
+                Assert.Equal(new[] { "arrow.sym.1", "bracket.prt.1", "bracket.prt.2", "harness.asm.1", "swap.1" }, cache.Files("*.*").Where(f => !f.EndsWith(".log")));
+                string[] log = cache.Read(cache.Files("WC_FileRecovery_*.log").Single()).Split('\n');
+                Assert.Contains("lid_1.wfcont\tPART/SKEL_MODEL\tbracket.prt.2\t01/01/2020 10:00:00 AM\t        \tPreferred name found.", log);
+                Assert.Contains("lid_2.wfcont\tASSEMBLY/HARNESS_MFG\tharness.asm.1\t01/01/2020 10:00:00 AM\t        ", log);
+            }
+        }
+
+        [Fact]
+        public void Renaming_TypedRowsWithoutAName_TakeTheNextFreeRecoverNumber_InLaterRunsToo()
+        {
+            using (Cache cache = new Cache())
+            {
+                string first = cache.Add("lid_1.wfcont", "PART");
+                string second = cache.Add("lid_2.wfcont", "PART");
+                Ui.Run(form =>
+                {
+                    form.Open(first);
+                    form.ClickMenu("recoverAllFilesToolStripMenuItem");
+                    form.Open(second);
+                    form.ClickMenu("recoverAllFilesToolStripMenuItem");
+                });
+                Assert.DoesNotContain(Ui.Boxes, b => b.StartsWith("Error"));
+                Assert.Equal(new[] { "recover1.prt", "recover2.prt" }, cache.Files("recover*"));
+                Assert.Contains("lid_2.wfcont\tPART\trecover2.prt\t\t\tNo name found.", cache.Read(cache.Files("WC_FileRecovery_*.log").Last()));
+            }
+        }
+
+        [Fact]
         public void Renaming_WithoutIterations_AddsNoSuffix_AndAsksBeforeOverwriting()
         {
             using (Cache cache = new Cache())
