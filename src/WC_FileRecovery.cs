@@ -482,6 +482,7 @@ namespace WC_FileRecovery
             // flushed even after an error.
             if (devsw_created)
                 devsw.Close();
+            devsw_created = false;
 
             // Reset the form
             listView1.Invoke(new ListViewDelegate(lviewEndUpdate));

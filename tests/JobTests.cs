@@ -214,6 +214,31 @@ namespace WC_FileRecovery.Tests
         }
 
         [Fact]
+        [Trait("User", "morgan")]
+        public void DevLog_ForMorganWithTheOptionChecked_LogsEachMatch_AndALaterOpenStillReads()
+        {
+            Assert.Contains("morgan", SystemInformation.UserName.ToLower());
+            using (Cache cache = new Cache())
+            using (new Variable("WC_FileRecovery_CreateDevLog", "true"))
+            {
+                string file = cache.Add("lid_1.wfcont", "PART", "BRACKET", "bracket", "A.3+");
+                Ui.Run(form =>
+                {
+                    Assert.True(form.Menu("createDevLogFileToolStripMenuItem").Available);
+                    form.ClickMenu("createDevLogFileToolStripMenuItem");
+                    form.Open(file);
+                    form.ClickMenu("createDevLogFileToolStripMenuItem");
+                    Assert.Single(form.Open(file).Items);
+                });
+                string log = cache.Read(Assert.Single(cache.Files("*_dev.log")));
+                Assert.Contains("\t\tRegex Match\tValue", log);
+                Assert.Contains("Header\t[\"filetype\"]\t#UGC:2 PART\tPART", log);
+                Assert.Contains("Header\t[\"proname\"] \tCMNM 000BRACKET\tBRACKET", log);
+                Assert.Contains("Body\t[\"altname2\"]\t", log);
+            }
+        }
+
+        [Fact]
         public void ShowBuild_PutsTheBuildNumberInTheTitle()
         {
             using (new Variable("WC_FileRecovery_ShowBuild", "true"))
