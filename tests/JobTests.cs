@@ -69,7 +69,7 @@ namespace WC_FileRecovery.Tests
                     Assert.StartsWith("Recover Files?: Are you sure you want to recover ALL files", Ui.Boxes[1]);
                     Assert.Equal(new[] { "lid_5.wfcont" }, list.Column(0));
                 });
-                Assert.Equal(new[] { "bracket.prt.1", "lid_5.wfcont", "recover1.prt", "sheet.drw.1", "top.asm.1" }, cache.Files("*.*").Where(f => !f.EndsWith(".log")));
+                Assert.Equal(new[] { "bracket.prt.1", "lid_5.wfcont", "recover1.prt", "sheet.drw.1", "top.asm.1" }, cache.FilesBesideTheLogs());
                 string log = cache.Read(Assert.Single(cache.Files("WC_FileRecovery_*.log")));
                 Assert.Contains("lid_5.wfcont\t\t\t\t\tUNABLE TO RECOVER THIS FILE", log);
             }
@@ -95,7 +95,7 @@ namespace WC_FileRecovery.Tests
                     menu.Items[0].PerformClick();
                     Assert.Equal(new[] { "lid_1.wfcont" }, list.Column(0));
                 });
-                Assert.Equal(new[] { "lid_1.wfcont", "two.prt.1" }, cache.Files("*.*").Where(f => !f.EndsWith(".log")));
+                Assert.Equal(new[] { "lid_1.wfcont", "two.prt.1" }, cache.FilesBesideTheLogs());
             }
         }
 
@@ -280,23 +280,6 @@ namespace WC_FileRecovery.Tests
         internal static void ClickHeader(ListView list, int column)
         {
             typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(list, new object[] { new ColumnClickEventArgs(column) });
-        }
-    }
-
-    /// <summary>Sets an environment variable for one test.</summary>
-    sealed class Variable : IDisposable
-    {
-        readonly string name;
-
-        public Variable(string name, string value)
-        {
-            this.name = name;
-            Environment.SetEnvironmentVariable(name, value);
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable(name, null);
         }
     }
 }

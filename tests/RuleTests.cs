@@ -86,7 +86,7 @@ namespace WC_FileRecovery.Tests
                     form.Open(files);
                     form.ClickMenu("recoverAllFilesToolStripMenuItem");
                 });
-                Assert.Equal(new[] { "arrow.sym.1", "bracket.prt.1", "bracket.prt.2", "harness.asm.1", "swap.1" }, cache.Files("*.*").Where(f => !f.EndsWith(".log")));
+                Assert.Equal(new[] { "arrow.sym.1", "bracket.prt.1", "bracket.prt.2", "harness.asm.1", "swap.1" }, cache.FilesBesideTheLogs());
                 string[] log = cache.Read(cache.Files("WC_FileRecovery_*.log").Single()).Split('\n');
                 Assert.Contains("lid_1.wfcont\tPART/SKEL_MODEL\tbracket.prt.2\t01/01/2020 10:00:00 AM\t        \tPreferred name found.", log);
                 Assert.Contains("lid_2.wfcont\tASSEMBLY/HARNESS_MFG\tharness.asm.1\t01/01/2020 10:00:00 AM\t        ", log);
@@ -131,7 +131,7 @@ namespace WC_FileRecovery.Tests
                 });
                 Assert.Contains(Ui.Boxes, b => b.StartsWith("Previously recovered file already exists: "));
                 Assert.Equal("earlier", cache.Read("kept.prt"));
-                Assert.Equal(new[] { "kept.prt", "lid_1.wfcont", "plain.prt" }, cache.Files("*.*").Where(f => !f.EndsWith(".log")));
+                Assert.Equal(new[] { "kept.prt", "lid_1.wfcont", "plain.prt" }, cache.FilesBesideTheLogs());
             }
         }
 

@@ -187,10 +187,32 @@ namespace WC_FileRecovery.Tests
             return Directory.GetFiles(Folder, pattern).Select(Path.GetFileName).OrderBy(f => f).ToArray();
         }
 
+        public string[] FilesBesideTheLogs()
+        {
+            return Files("*.*").Where(f => !f.EndsWith(".log")).ToArray();
+        }
+
         public void Dispose()
         {
             Directory.SetCurrentDirectory(Path.GetTempPath());
             Directory.Delete(Folder, true);
+        }
+    }
+
+    /// <summary>Sets an environment variable for one test.</summary>
+    sealed class Variable : IDisposable
+    {
+        readonly string name;
+
+        public Variable(string name, string value)
+        {
+            this.name = name;
+            Environment.SetEnvironmentVariable(name, value);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable(name, null);
         }
     }
 }
