@@ -240,8 +240,6 @@ namespace WC_FileRecovery
                 FileInfo newPath = new FileInfo(openFileDialog.FileName);
                 // The folder of the first selected file is stored, so the next Open starts there.
                 rk.SetValue("LastPath", newPath.DirectoryName);
-                // The recoverN probe looks in the working directory, which Mono's dialog does not move.
-                Directory.SetCurrentDirectory(newPath.DirectoryName);
 
                 // Reset the column sort indicators
                 for (int i = 0; i < listView1.Columns.Count; i++)
@@ -475,7 +473,7 @@ namespace WC_FileRecovery
             }
             catch (Exception openfileExc)
             {
-                MessageBox.Show("Error: " + openfileExc.Message, "Error opening " + openfile, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                MessageBox.Show("Error: " + openfileExc.Message, "Error opening " + fileInfo, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
 
             // The developer writer is closed whether or not parsing threw, so the dev log is
@@ -627,17 +625,17 @@ namespace WC_FileRecovery
             sw.WriteLine("Cache Name\tFile Type\tNew Name\tDate Modified\tVersion");
 
             // Find the highest recoverNN prefixed file so we don't overwrite newly recovered files
-            while (File.Exists("recover" + recoverFileCntr + ".prt") |
-                File.Exists("recover" + recoverFileCntr + ".asm") |
-                File.Exists("recover" + recoverFileCntr + ".drw") |
-                File.Exists("recover" + recoverFileCntr + ".frm") |
-                File.Exists("recover" + recoverFileCntr + ".sec") |
-                File.Exists("recover" + recoverFileCntr + ".mrk") |
-                File.Exists("recover" + recoverFileCntr + ".tbl") |
-                File.Exists("recover" + recoverFileCntr + ".mfg") |
-                File.Exists("recover" + recoverFileCntr + ".lay") |
-                File.Exists("recover" + recoverFileCntr + ".dgm") |
-                File.Exists("recover" + recoverFileCntr + ".rep")
+            while (File.Exists(cachePath + "\\recover" + recoverFileCntr + ".prt") |
+                File.Exists(cachePath + "\\recover" + recoverFileCntr + ".asm") |
+                File.Exists(cachePath + "\\recover" + recoverFileCntr + ".drw") |
+                File.Exists(cachePath + "\\recover" + recoverFileCntr + ".frm") |
+                File.Exists(cachePath + "\\recover" + recoverFileCntr + ".sec") |
+                File.Exists(cachePath + "\\recover" + recoverFileCntr + ".mrk") |
+                File.Exists(cachePath + "\\recover" + recoverFileCntr + ".tbl") |
+                File.Exists(cachePath + "\\recover" + recoverFileCntr + ".mfg") |
+                File.Exists(cachePath + "\\recover" + recoverFileCntr + ".lay") |
+                File.Exists(cachePath + "\\recover" + recoverFileCntr + ".dgm") |
+                File.Exists(cachePath + "\\recover" + recoverFileCntr + ".rep")
                 )
             {
                 recoverFileCntr = recoverFileCntr + 1;
@@ -808,13 +806,13 @@ namespace WC_FileRecovery
                             // existing target on this framework.
                             File.Delete(firstPath.DirectoryName + "\\" + realName);
                             File.Move(firstPath.DirectoryName + "\\" + cacheName, firstPath.DirectoryName + "\\" + realName); // rename original to preferred (i.e. real) name
-                            sw.WriteLine(cacheName + "\t" + realName + "\n");
+                            sw.WriteLine(cacheName + "\t" + fileType + "\t" + realName + "\t" + fileDate + "\t" + fileRev + "\tPreferred name found.");
                             row.Remove(); // remove the row once its file has been renamed
                         }
                         catch (Exception oe)
                         {
                             string message2 = "Error: " + oe.Message;
-                            MessageBox.Show(existFileInfo, "Error restoring " + cacheName + " to (" + fileType + "): " + realName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(message2, "Error restoring " + cacheName + " to (" + fileType + "): " + realName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                     }
                 }
@@ -933,7 +931,7 @@ namespace WC_FileRecovery
                         catch (Exception oe)
                         {
                             string message2 = "Error: " + oe.Message;
-                            MessageBox.Show(existFileInfo, "Error restoring " + cacheName + " to (" + fileType + "): " + realName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            MessageBox.Show(message2, "Error restoring " + cacheName + " to (" + fileType + "): " + realName, MessageBoxButtons.OK, MessageBoxIcon.Error);
                         }
                     }
                 }
@@ -1287,6 +1285,7 @@ namespace WC_FileRecovery
                                     break;
                             }
                     }
+                    reader.Close();
 
                     if (devsw_created)
                         devsw.Close();

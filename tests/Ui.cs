@@ -194,7 +194,6 @@ namespace WC_FileRecovery.Tests
 
         public void Dispose()
         {
-            Directory.SetCurrentDirectory(Path.GetTempPath());
             Directory.Delete(Folder, true);
         }
     }
